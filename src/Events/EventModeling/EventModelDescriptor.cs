@@ -23,7 +23,7 @@ public sealed record EventModelDescriptor(
     public IReadOnlyList<AggregateDescriptor> Aggregates { get; init; } = Array.Empty<AggregateDescriptor>();
 
     /// <summary>
-    /// GH-271: merge any number of <see cref="EventModelDescriptor"/>s — typically
+    /// Merge any number of <see cref="EventModelDescriptor"/>s — typically
     /// the output of multiple <see cref="IEventModelVisitable"/>s — into a single
     /// descriptor. Slices with the same <see cref="EventModelSliceDescriptor.Name"/>
     /// are combined via <see cref="EventModelSliceDescriptor.Merge"/>; aggregates with

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging;
 namespace JasperFx.Events.EventModeling;
 
 /// <summary>
-/// GH-271 phase 4: an external system seen by a messaging framework's runtime model.
+/// An external system seen by a messaging framework's runtime model.
 /// Wolverine surfaces these (vendor SDK proxies, Wolverine interop endpoints, explicit
 /// <c>AddExternalSystem</c> declarations); the renderer emits them as targets of
 /// <see cref="PublisherKind.External"/> Translation slices.

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging;
 namespace JasperFx.Events.EventModeling;
 
 /// <summary>
-/// GH-271: a single "X handles M and (optionally) emits E" pair in a
+/// A single "X handles M and (optionally) emits E" pair in a
 /// <see cref="IEventModelVisitable"/> implementation's output. Strictly more general
 /// than a per-handler <see cref="EventModelSliceDescriptor"/>: an N:1, 1:N, or N:M
 /// relationship expressed here is what motivates the API addition. <see cref="ToSliceDescriptor"/>
