@@ -41,12 +41,12 @@ public sealed record HandlerRelationshipDescriptor(
         var (pattern, triggerKind) = Kind switch
         {
             PublisherKind.Handler            => (SlicePattern.Command,    (TriggerKind?)TriggerKind.MessageHandler),
-            PublisherKind.HttpEndpoint       => (SlicePattern.Command,    (TriggerKind?)TriggerKind.Http),
-            PublisherKind.GrpcEndpoint       => (SlicePattern.Command,    (TriggerKind?)TriggerKind.Grpc),
-            PublisherKind.DirectBusCall      => (SlicePattern.Command,    (TriggerKind?)TriggerKind.MessageHandler),
+            PublisherKind.HttpEndpoint       => (SlicePattern.Command,    TriggerKind.Http),
+            PublisherKind.GrpcEndpoint       => (SlicePattern.Command,    TriggerKind.Grpc),
+            PublisherKind.DirectBusCall      => (SlicePattern.Command,    TriggerKind.MessageHandler),
             PublisherKind.ProjectionSideEffect => (SlicePattern.Automation, null),
-            PublisherKind.Scheduled          => (SlicePattern.Automation, (TriggerKind?)TriggerKind.JobScheduler),
-            PublisherKind.External           => (SlicePattern.Translation, (TriggerKind?)TriggerKind.External),
+            PublisherKind.Scheduled          => (SlicePattern.Automation, TriggerKind.JobScheduler),
+            PublisherKind.External           => (SlicePattern.Translation, TriggerKind.External),
             _                                => (SlicePattern.Command,    null)
         };
 
